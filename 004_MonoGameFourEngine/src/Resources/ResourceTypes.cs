@@ -1,0 +1,13 @@
+namespace MonoGame.FourEngine.Resources
+{
+    /// <summary>
+    /// Type keys for resource registration; the components pass the same strings as literals.
+    /// </summary>
+    public static class ResourceTypes
+    {
+        public const string Sprite = "Sprite";
+        public const string Font = "Font";
+        public const string Music = "Music";
+        public const string Sfx = "Sfx";
+    }
+}
