@@ -38,11 +38,11 @@ namespace IAmDeadAgain
                 case Orientation.East:
                     return new Vector2(0, PLANE);
                 case Orientation.South:
-                    return new Vector2(PLANE, 0);
+                    return new Vector2(-PLANE, 0);
                 case Orientation.West:
                     return new Vector2(0, -PLANE);
                 case Orientation.North:
-                    return new Vector2(-PLANE, 0);
+                    return new Vector2(PLANE, 0);
             }
             return Vector2.Zero;
         }

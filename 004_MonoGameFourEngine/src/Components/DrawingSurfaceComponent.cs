@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using MonoGame.FourEngine.Drawing.Surfaces;
 using MonoGame.FourEngine.Interfaces;
 
 namespace MonoGame.FourEngine.Components
