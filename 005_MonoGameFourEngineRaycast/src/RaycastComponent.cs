@@ -480,10 +480,11 @@ namespace MonoGame.FourEngine.Raycast
         public void Draw(DrawEventArgs args)
         {
             Batch.Begin(SpriteSortMode.Immediate, null, SamplerState.PointClamp);
-            // Builds the floor canvas on another task while sky and upper levels are drawn; it
-            // must finish before the canvas is drawn.
+            // Builds the floor canvas on this thread before the sky and upper levels are drawn: its
+            // SetData must run on the drawing thread, which a task would wait for while this thread
+            // waits for the task.
             var canvasTask = new Task(RedrawFloorTexture);
-            canvasTask.Start();
+            canvasTask.RunSynchronously();
             Batch.Draw(SkyBox, Vector2.Zero, Color.White);
             for (int i = 0; i < Width; i++)
             {
