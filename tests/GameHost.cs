@@ -8,6 +8,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using MonoGame.FourEngine;
 using MonoGame.FourEngine.Attributes;
+using MonoGame.FourEngine.Services;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -16,7 +17,8 @@ namespace Tests
 {
     /// <summary>
     /// One game for all tests, started through EntryPoint.Run on its own thread. MonoGame's GL calls
-    /// must stay on that thread, so Run hands work to it; the root scene runs the work on update.
+    /// must stay on that thread, so Run hands work to it; the root scene runs one piece of work per
+    /// update, so the root's pending entity changes apply between two Run calls.
     /// </summary>
     public static class GameHost
     {
@@ -80,7 +82,7 @@ namespace Tests
 
         internal static void Pump()
         {
-            while (Work.TryTake(out var action))
+            if (Work.TryTake(out var action))
                 action();
         }
 
@@ -95,6 +97,13 @@ namespace Tests
             surface.Update(Time());
             surface.Draw(Time());
         }
+
+        public static UpdateEventArgs Input(Scene scene, IPointerControl pointer = null, int milliseconds = 16) =>
+            new UpdateEventArgs(scene, pointer ?? new PointerControlCopy(), ServiceLocator.KeyboardControl, ServiceLocator.GamePadControl,
+                TimeSpan.FromMilliseconds(milliseconds));
+
+        public static PointerControlCopy Click(int x, int y) =>
+            new PointerControlCopy { Position = new Point(x, y), IsPrimaryPressed = true, HasPrimaryClicked = true };
 
         public static Color[] Pixels(RenderTarget2D target)
         {

@@ -123,9 +123,10 @@ namespace MonoGame.FourEngine
         public override void Dispose()
         {
             // Clearing Transformations goes through OnTransformationRemove and unsubscribes every
-            // handler.
+            // handler. A surface whose constructor threw (no scene) has none, and is still
+            // disposed by the finalizer.
             base.Dispose();
-            this.Transformations.Clear();
+            this.Transformations?.Clear();
         }
     }
 }
