@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Microsoft.Xna.Framework;
+using MonoGame.FourEngine.Entities;
 using MonoGame.FourEngine.Resources;
 using MonoGame.FourEngine.Services;
 using Xunit;
@@ -25,6 +26,16 @@ namespace Tests
 
     public class ResourceTests
     {
+        class MissingSprite : BasicEntity
+        {
+            protected override SpriteDefinition SpriteDefinition => new SpriteDefinition { FileName = "missing.test.png" };
+        }
+
+        class MissingFont : TextEntity
+        {
+            protected override FontDefinition FontDefinition => new FontDefinition { FileName = "missing.test.png" };
+        }
+
         [Fact]
         public void Manager_LoadsEmbeddedFilesByTypeAndName_AndClearDisposesTheTemporaryOnes()
         {
@@ -62,6 +73,16 @@ namespace Tests
             using (var stream = loader.GetStream("font.test.png"))
                 Assert.Equal(0x89, stream.ReadByte());
             Assert.Throws<FileNotFoundException>(() => loader.GetStream("missing.test.png"));
+
+            // An entity whose file is missing throws from its constructor; the game may catch that
+            // and go on, and the half-built entity's finalizer must not take the process down.
+            GameHost.Run(() =>
+            {
+                Assert.IsType<FileNotFoundException>(Assert.ThrowsAny<Exception>(() => new MissingSprite()).GetBaseException());
+                Assert.IsType<FileNotFoundException>(Assert.ThrowsAny<Exception>(() => new MissingFont()).GetBaseException());
+            });
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
         }
     }
 }

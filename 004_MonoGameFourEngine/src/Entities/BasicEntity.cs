@@ -226,7 +226,8 @@ namespace MonoGame.FourEngine.Entities {
         public override void Dispose() {
             base.Dispose();
             // Unsubscribes all draw handlers after the base has finished disposing.
-            this.Transformations.Clear();
+            // An entity whose constructor threw (missing sprite) has none, and is still disposed by the finalizer.
+            this.Transformations?.Clear();
         }
     }
 }

@@ -158,7 +158,8 @@ namespace MonoGame.FourEngine.Entities {
         public override void Dispose() {
             base.Dispose();
             // Clearing after the base disposal unsubscribes every handler from BeforeDraw.
-            this.Transformations.Clear();
+            // An entity whose constructor threw (missing font) has none, and is still disposed by the finalizer.
+            this.Transformations?.Clear();
         }
     }
 }
