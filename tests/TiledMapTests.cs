@@ -29,7 +29,8 @@ namespace Tests
             {
                 var entities = new GameHost.Blank().AddMap(new Map("tiled-ortho.test.tmx"), 10).ToList();
 
-                // Cells go column by column; gid 0 and gid 9, outside both tilesets, are skipped.
+                // Cells go column by column; gid 0 and gid 9, outside both tilesets, are skipped, and
+                // the flip flags of the last gid are cleared.
                 var tiles = entities.OfType<TiledEntity>().ToList();
                 Assert.Equal(new[] { new Point(0, 0), new Point(0, 8), new Point(8, 0), new Point(16, 8) }, tiles.Select(x => x.Position));
                 Assert.Equal(new[] { new Point(0, 0), new Point(1, 0), new Point(1, 1), new Point(1, 0) }, tiles.Select(x => x.Frame));
@@ -37,6 +38,7 @@ namespace Tests
                 Assert.Equal(new[] { 16, 8, 16, 16 }, tiles.Select(x => x.SpriteComponent.Sprite.Texture.Height));
                 Assert.All(tiles, x => Assert.Equal(10, x.SpriteComponent.Layer));
 
+                // A property the chest lacks is skipped; the Camera object, not an entity, is left out.
                 var chest = Assert.Single(entities.OfType<TiledTestChest>());
                 Assert.Equal(new Point(15, 17), chest.Position);
                 Assert.Equal(7, chest.Gold);

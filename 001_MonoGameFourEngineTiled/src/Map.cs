@@ -43,6 +43,9 @@ namespace MonoGame.FourEngine.Tiled
 				// higher indices.
 				foreach (var entity in layer.GetEntities(_tilesets, i, Orientation))
 				{
+					// An object layer yields null for an object whose type is not an Entity.
+					if (entity == null)
+						continue;
 					// A zero offset skips the loop over every component.
 					if(mapLayer != 0)
 						foreach(var com in entity.Components)

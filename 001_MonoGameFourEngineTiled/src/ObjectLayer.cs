@@ -27,6 +27,9 @@ namespace MonoGame.FourEngine.Tiled
             // origin.
             var offset = new Point(int.Parse(xElement.AttributeOrZero("offsetx").Value, CultureInfo.InvariantCulture),
                                    int.Parse(xElement.AttributeOrZero("offsety").Value, CultureInfo.InvariantCulture));
+            // The offset is added to each object once, here, so enumerating the entities again
+            // does not move the objects.
+            objects.ForEach(x => x.Position += offset);
             return new ObjectLayer() { Objects = objects, Offset = offset };
         }
 
@@ -73,10 +76,7 @@ namespace MonoGame.FourEngine.Tiled
                     continue;
                 }
 
-                // Unregistered objects are returned themselves, with the layer offset added in
-                // place; enumerating twice adds the offset twice.
-                item.Position += Offset;
-
+                // Unregistered objects are returned themselves.
                 yield return item;
             }
 
@@ -85,19 +85,19 @@ namespace MonoGame.FourEngine.Tiled
 
         private void FillBasicEntity(BasicEntity basicEntity, TiledObject item)
         {
-            basicEntity.Position = item.Position + Offset;
+            basicEntity.Position = item.Position;
         }
 
         private void FillEntityWithSizeAndPosition(IHaveSizeAndPosition entityWithSizeAndPosition, TiledObject item)
         {
-            entityWithSizeAndPosition.Position = item.Position + Offset;
+            entityWithSizeAndPosition.Position = item.Position;
             entityWithSizeAndPosition.Width = item.Width;
             entityWithSizeAndPosition.Height = item.Height;
         }
 
         /// <summary>
-        /// Each property name must match a public property of the entity type with a compatible
-        /// type; no lookup result is checked.
+        /// A property name that matches no public property of the entity type is skipped; a match
+        /// must have a compatible type.
         /// </summary>
         private void FillExtraProperties(Entity entity, TiledObject item)
         {
@@ -105,13 +105,13 @@ namespace MonoGame.FourEngine.Tiled
             foreach (var iprops in item.IntProperties)
             {
                 var prop = entityType.GetRuntimeProperty(iprops.Key);
-                prop.SetValue(entity, iprops.Value);
+                prop?.SetValue(entity, iprops.Value);
             }
 
             foreach (var iprops in item.StringProperties)
             {
                 var prop = entityType.GetRuntimeProperty(iprops.Key);
-                prop.SetValue(entity, iprops.Value);
+                prop?.SetValue(entity, iprops.Value);
             }
         }
     }

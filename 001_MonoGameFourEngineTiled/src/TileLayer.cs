@@ -117,8 +117,9 @@ namespace MonoGame.FourEngine.Tiled
                 {
                     var value = values[x];
                     // Tile ids parse with the current culture, unlike the attribute parsing
-                    // elsewhere.
-                    outputGrid[x, y] = int.Parse(value, CultureInfo.CurrentCulture);
+                    // elsewhere. The top bits flag a flipped or rotated tile and are cleared, so
+                    // the tile is drawn unflipped.
+                    outputGrid[x, y] = (int)(uint.Parse(value, CultureInfo.CurrentCulture) & 0x0FFFFFFF);
                 }
             }
             return outputGrid;

@@ -24,12 +24,12 @@ namespace MonoGame.FourEngine.Tiled
         {
             Name = xElement.AttributeOrEmpty("name").Value;
             Type = xElement.AttributeOrEmpty("type").Value;
-            // Coordinates may be fractional in the file and are truncated toward zero, so 12.7
-            // becomes 12 and -3.5 becomes -3.
+            // Coordinates and sizes may be fractional in the file and are truncated toward zero, so
+            // 12.7 becomes 12 and -3.5 becomes -3.
             Position = new Point((int)float.Parse(xElement.Attribute("x").Value, CultureInfo.InvariantCulture),
                                  (int)float.Parse(xElement.Attribute("y").Value, CultureInfo.InvariantCulture));
-            Width = int.Parse(xElement.AttributeOrZero("width").Value, CultureInfo.InvariantCulture);
-            Height = int.Parse(xElement.AttributeOrZero("height").Value, CultureInfo.InvariantCulture);
+            Width = (int)float.Parse(xElement.AttributeOrZero("width").Value, CultureInfo.InvariantCulture);
+            Height = (int)float.Parse(xElement.AttributeOrZero("height").Value, CultureInfo.InvariantCulture);
 
             // Objects without a properties element keep the empty dictionaries set at
             // construction.
