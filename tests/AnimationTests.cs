@@ -35,12 +35,15 @@ namespace Tests
         {
             var completed = 0;
             var running = true;
-            var frames = Play(AnimationComponent.FramedAnimation.GenerateRange(new FourRange(0, 3), 1, 100, false), 5, component =>
+            var animation = AnimationComponent.FramedAnimation.GenerateRange(new FourRange(0, 3), 1, 100, false);
+            var frames = Play(animation, 5, component =>
                 component.AnimationCompleted += (sender, args) => { completed++; running = ((AnimationComponent)sender).IsRunning; });
 
             Assert.Equal(new[] { new Point(0, 1), new Point(1, 1), new Point(2, 1), new Point(2, 1), new Point(2, 1) }, frames);
             Assert.Equal(1, completed);
             Assert.False(running);
+            // Started again, the same animation plays from its first frame.
+            Assert.Equal(frames, Play(animation, 5));
         }
 
         [Fact]

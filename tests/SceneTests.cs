@@ -147,6 +147,8 @@ namespace Tests
                 var entity = new Tracked();
                 scene.AddEntity(entity);
                 scene.Update(GameHost.Time());
+                var pending = new Tracked();
+                scene.AddEntity(pending);
                 ServiceLocator.ResourceManager.Add("Sprite", new SpriteDefinition { FileName = "sheet.test.png", Size = new Point(4, 4) });
                 var sprite = ServiceLocator.ResourceManager.Get<Sprite>("sheet.test.png");
 
@@ -154,6 +156,7 @@ namespace Tests
 
                 Assert.True(entity.Detached);
                 Assert.True(entity.Disposed);
+                Assert.True(pending.Detached && pending.Disposed);
                 Assert.Empty(scene.Entities);
                 Assert.True(sprite.Texture.IsDisposed);
                 Assert.ThrowsAny<System.Exception>(() => ServiceLocator.ResourceManager.Get<Sprite>("sheet.test.png"));

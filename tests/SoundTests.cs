@@ -66,9 +66,9 @@ namespace Tests
             var root = GameHost.Run(() => FourEngineGame.Current.RootSurface.Scene);
             var music = GameHost.Run(() =>
             {
-                var entity = new MusicEntity();
+                // Set before Play, the volume goes to the track's component.
+                var entity = new MusicEntity { Volume = 0.8f };
                 entity.Play("tone.test.wav");
-                entity.Volume = 0.8f;
                 root.AddEntity(entity);
                 return entity;
             });

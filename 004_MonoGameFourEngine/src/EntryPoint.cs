@@ -19,10 +19,12 @@ namespace MonoGame.FourEngine
         /// </summary>
         public static void Run(Assembly[] assemblies, Action<IFourEngineGame> configureGame = null)
         {
-            var game = new FourEngineGame(assemblies);
-            configureGame?.Invoke(game);
+            using (var game = new FourEngineGame(assemblies))
+            {
+                configureGame?.Invoke(game);
 
-            game.Run();
+                game.Run();
+            }
         }
     }
 }

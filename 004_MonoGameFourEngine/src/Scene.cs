@@ -220,7 +220,8 @@ namespace MonoGame.FourEngine
             if (!this._disposed)
             {
                 // Iterates over a copy so detach and dispose handlers cannot disturb the loop.
-                foreach (var entity in this.Entities.ToList())
+                // Entities added since the last Update are attached too, and go the same way.
+                foreach (var entity in this.Entities.Concat(this.EntitiesToAdd).ToList())
                 {
                     entity.OnDetach(this);
                     entity.Dispose();
@@ -231,6 +232,7 @@ namespace MonoGame.FourEngine
                 this.EntitiesToRemove.Clear();
 
                 this.RefreshEntities();
+                this._batch.Dispose();
 
                 // Clears the shared ResourceManager, which affects every scene, not only this one.
                 ServiceLocator.ResourceManager.Clear();

@@ -30,12 +30,14 @@ namespace MonoGame.FourEngine.Components
     }
 
     /// <summary>
-    /// Calling this again replaces the current animation without raising AnimationCompleted.
+    /// Calling this again replaces the current animation without raising AnimationCompleted. The
+    /// animation's shared enumerator is reset, so an animation started again plays from its start.
     /// </summary>
     public void StartAnimation( Animation animation )
     {
       _animation = animation;
       _animationEnumerator = animation.GetEnumerator( );
+      _animationEnumerator.Reset( );
     }
 
     public void StopAnimation( )

@@ -6,22 +6,38 @@ namespace MonoGame.FourEngine.Entities {
         #region Interface (fake properties)
         /// <inheritdoc cref="MusicComponent.Pitch"/>
         public float Pitch {
-            get => this.Component.Pitch;
-            set => this.Component.Pitch = value;
+            get => this.Component?.Pitch ?? this._pitch;
+            set {
+                this._pitch = value;
+                if (this.Component != null) this.Component.Pitch = value;
+            }
         }
 
         /// <inheritdoc cref="MusicComponent.Pan"/>
         public float Pan {
-            get => this.Component.Pan;
-            set => this.Component.Pan = value;
+            get => this.Component?.Pan ?? this._pan;
+            set {
+                this._pan = value;
+                if (this.Component != null) this.Component.Pan = value;
+            }
         }
 
         /// <inheritdoc cref="MusicComponent.Volume"/>
         public float Volume {
-            get => this.Component.Volume;
-            set => this.Component.Volume = value;
+            get => this.Component?.Volume ?? this._volume;
+            set {
+                this._volume = value;
+                if (this.Component != null) this.Component.Volume = value;
+            }
         }
         #endregion
+
+        /// <summary>
+        /// Settings kept for the component of each track, so they can be set before the first Play.
+        /// </summary>
+        private float _pitch;
+        private float _pan;
+        private float _volume = 1;
 
         /// <summary>
         /// Gets or sets the component for this entity.
@@ -43,6 +59,9 @@ namespace MonoGame.FourEngine.Entities {
             this.Component?.Dispose();
             this.Components.Clear();
             this.CreateComponent(def);
+            this.Component.Pitch = this._pitch;
+            this.Component.Pan = this._pan;
+            this.Component.Volume = this._volume;
             // Playback starts right away; loading errors are thrown before any old state is
             // restored.
             this.Component.Play();

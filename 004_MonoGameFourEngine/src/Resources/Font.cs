@@ -54,7 +54,7 @@ namespace MonoGame.FourEngine.Resources {
             this._positions = new Dictionary<char, Point>();
             // Glyphs are laid out row by row in Alphabet order; with a 128-pixel texture and
             // 8-pixel cells, index 17 lands at column 1, row 1.
-            var spriteCountPerRow = this.Texture.Width / this.Size.X;
+            var spriteCountPerRow = this.FrameCount.X;
 
             var characters = this.Alphabet;
             for (int i = 0; i < characters.Length; i++) {

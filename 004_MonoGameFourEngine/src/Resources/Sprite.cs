@@ -59,12 +59,13 @@ namespace MonoGame.FourEngine.Resources {
         /// Cannot be set, as it is defined by texture the sprite uses.
         /// </summary>
         public Point FrameCount {
-            // Integer division drops partial cells; margin and spacing are ignored, so with
-            // spacing this can count one frame too many. A zero Size component divides by zero.
+            // Integer division drops partial cells; the left and top margin comes off once, and
+            // each frame after the first takes its spacing too. A zero Size component divides by
+            // zero.
             get {
                 return new Point(
-                    this.Texture.Width  / this.Size.X,
-                    this.Texture.Height / this.Size.Y
+                    (this.Texture.Width  - this.Margin.X + this.Spacing.X) / (this.Size.X + this.Spacing.X),
+                    (this.Texture.Height - this.Margin.Y + this.Spacing.Y) / (this.Size.Y + this.Spacing.Y)
                 );
             }
         }

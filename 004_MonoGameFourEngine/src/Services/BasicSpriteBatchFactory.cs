@@ -6,7 +6,7 @@ namespace MonoGame.FourEngine.Services
     {
         public virtual SpriteBatch Create(GraphicsDevice graphicsDevice)
         {
-            return new SpriteBatch(FourEngineGame.Current.GraphicsDevice);
+            return new SpriteBatch(graphicsDevice);
         }
 
         public virtual void Begin(SpriteBatch batch)
