@@ -10,7 +10,8 @@ namespace Tests
 {
     public class RaycastViewTests
     {
-        const int Width = 160, Height = 120;
+        // An odd height: the floor, from the horizon at Height / 2 down, has one row more than the sky.
+        const int Width = 160, Height = 119;
 
         static readonly Color Sky = new Color(0, 0, 255);
 
@@ -81,6 +82,7 @@ namespace Tests
             Assert.Equal("r", Channels(At(pixels, 80, 60)));
             Assert.Equal("g", Channels(At(pixels, 140, 60)));
             Assert.All(Enumerable.Range(0, Width), x => Assert.Equal("rgb", Channels(At(pixels, x, 110))));
+            Assert.All(Enumerable.Range(0, Width), x => Assert.Equal("rgb", Channels(At(pixels, x, Height - 1))));
             var marker = At(pixels, 56, 60);
             Assert.Equal("rg", Channels(marker));
             Assert.Equal(marker.R, marker.G);
@@ -107,6 +109,14 @@ namespace Tests
 
                 view.Eye.Position += new Vector2(0, 0.01f);
                 Assert.Equal("r", Channels(At(Render(view.Surface, 1), 140, 60)));
+
+                // A move between two updates before a draw is cast on the update after the draw.
+                view.Surface.Update(GameHost.Time());
+                view.Cells[3, 2] = 2;
+                view.Eye.Position += new Vector2(0, 0.01f);
+                view.Surface.Update(GameHost.Time());
+                view.Surface.Draw(GameHost.Time());
+                Assert.Equal("g", Channels(At(Render(view.Surface, 1), 140, 60)));
             });
         }
     }

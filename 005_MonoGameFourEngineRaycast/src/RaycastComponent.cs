@@ -102,12 +102,14 @@ namespace MonoGame.FourEngine.Raycast
         {
             _levels = CreateLevels().ToArray();
             _slices = CreateSlices().ToArray();
-            _floorCanvas = new Texture2D(GraphicsDevice, Width, _floorHeight);
-            _floorMapping = new Point[Width, _floorHeight];
+            // The floor covers the rows from the horizon down, one more than _floorHeight for an
+            // odd Height.
+            _floorCanvas = new Texture2D(GraphicsDevice, Width, Height - _floorHeight);
+            _floorMapping = new Point[Width, Height - _floorHeight];
             _floorData = new Color[this.TextureSize * this.TextureSize];
             FloorTexture.GetData(_floorData);
-            _floorDistance = new float[_floorHeight];
-            for (int y = 0; y < _floorHeight; y++)
+            _floorDistance = new float[Height - _floorHeight];
+            for (int y = 0; y < Height - _floorHeight; y++)
             {
                 // Reduces to Height/(2y); at y = 0 this is a division by zero and gives infinity,
                 // but rows that close to the horizon are never sampled because floor casting
@@ -169,13 +171,13 @@ namespace MonoGame.FourEngine.Raycast
             {
                 this.OnBeginCast();
                 this.Raycast();
+                // Previous camera values are stored only after casting, so the next Raycast
+                // compares against the pose used for the last cast.
+                _prevCameraDirection = this.Camera.Direction;
+                _prevCameraPlane = this.Camera.Plane;
+                _prevCameraPosition = this.Camera.Position;
             }
-            // Previous camera values are stored after casting, so the next Raycast compares
-            // against the pose used for the last cast.
             _drawn = false;
-            _prevCameraDirection = this.Camera.Direction;
-            _prevCameraPlane = this.Camera.Plane;
-            _prevCameraPosition = this.Camera.Position;
         }
 
         public void Raycast()
@@ -552,7 +554,7 @@ namespace MonoGame.FourEngine.Raycast
         private void RedrawFloorTexture()
         {
             //draw the floor from drawEnd to the bottom of the screen
-            var dataPoints = new Color[Width*_floorHeight];
+            var dataPoints = new Color[Width*(Height - _floorHeight)];
             for (int x = 0; x < Width; x++)
             {
                 var rowStart = _levels[0].DestinationRect[x].Bottom;
