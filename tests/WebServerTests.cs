@@ -85,6 +85,17 @@ namespace Tests
                 Assert.StartsWith("HTTP/1.1 404", response);
                 Assert.DoesNotContain("secret", response);
             }
+
+            // A client that leaves in the middle of a file does not stop the server.
+            File.WriteAllBytes(Path.Combine(_root, "site", "big.bin"), new byte[50000000]);
+            using (var client = new TcpClient("localhost", _port) { LingerState = new LingerOption(true, 0) })
+            {
+                var stream = client.GetStream();
+                var request = Encoding.ASCII.GetBytes($"GET /big.bin HTTP/1.1\r\nHost: localhost:{_port}\r\n\r\n");
+                stream.Write(request, 0, request.Length);
+                stream.ReadExactly(new byte[4096]);
+            }
+            Assert.Equal(HttpStatusCode.OK, Get("/").StatusCode);
         }
 
         [Fact]

@@ -123,25 +123,32 @@ namespace SimpleWebServer {
                     // Files outside the folder are never opened; they get an empty stream, so
                     // fileFound stays false and they are answered as 404 like missing files.
                     using (Stream fileStream = IsInsideFolder(folderName, filePath) ? LoadFileStream(filePath, out fileFound) : new MemoryStream()) {
-                        using (Stream outputStream = response.OutputStream) {
-                            // The status must be set before anything is written to the output
-                            // stream, or it can no longer change.
-                            if (!fileFound) {
-                                response.StatusCode = 404;
-                            }
+                        try {
+                            using (Stream outputStream = response.OutputStream) {
+                                // The status must be set before anything is written to the output
+                                // stream, or it can no longer change.
+                                if (!fileFound) {
+                                    response.StatusCode = 404;
+                                }
 
-                            if (isText) {
-                                // Detects a byte-order mark if present, then re-encodes the text
-                                // as UTF-8.
-                                using (StreamReader reader = new StreamReader(fileStream, true)) {
-                                    using (StreamWriter writer = new StreamWriter(response.OutputStream, Encoding.UTF8)) {
-                                        writer.Write(reader.ReadToEnd());
+                                if (isText) {
+                                    // Detects a byte-order mark if present, then re-encodes the text
+                                    // as UTF-8.
+                                    using (StreamReader reader = new StreamReader(fileStream, true)) {
+                                        using (StreamWriter writer = new StreamWriter(response.OutputStream, Encoding.UTF8)) {
+                                            writer.Write(reader.ReadToEnd());
+                                        }
                                     }
                                 }
+                                else {
+                                    CopyTo(fileStream, outputStream);
+                                }
                             }
-                            else {
-                                CopyTo(fileStream, outputStream);
-                            }
+                        }
+                        catch (Exception e) when (e is IOException || e is HttpListenerException) {
+                            // The client closed the connection before the answer was sent; the
+                            // server goes on with the next request.
+                            Console.WriteLine("Unable to send '{0}'. Error: {1}", filePath, e.Message);
                         }
                     }
                 }
@@ -151,10 +158,11 @@ namespace SimpleWebServer {
             Console.WriteLine("Server started. Write `q` and return to stop server");
             bool needStop = false;
             while (!needStop) {
-                // ReadLine returns null at end of input, so Trim would throw here.
-                string line = Console.ReadLine().Trim();
+                // ReadLine returns null at end of input, which stops the server like `q`.
+                string line = Console.ReadLine()?.Trim();
 
                 switch (line) {
+                    case null:
                     case "q":
                         needStop = true;
                         break;
