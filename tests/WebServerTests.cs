@@ -27,9 +27,9 @@ namespace Tests
             listener.Stop();
 
             var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "006_SimpleWebServer")))
+            while (!Directory.Exists(Path.Combine(dir.FullName, "SimpleWebServer")))
                 dir = dir.Parent;
-            var exe = Path.Combine(dir.FullName, "006_SimpleWebServer", "bin", "Debug", "net48", "SimpleWebServer.exe");
+            var exe = Path.Combine(dir.FullName, "SimpleWebServer", "bin", "Debug", "net48", "SimpleWebServer.exe");
 
             var site = Directory.CreateDirectory(Path.Combine(_root, "site")).FullName;
             File.WriteAllText(Path.Combine(site, "index.html"), "<p>Grüße</p>", Encoding.UTF8);
