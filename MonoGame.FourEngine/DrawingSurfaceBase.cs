@@ -30,9 +30,9 @@ namespace MonoGame.FourEngine
         /// A null Target means drawing goes to the back buffer, so the size falls back to the
         /// viewport.
         /// </summary>
-        public int Width => ((Texture2D)Target)?.Width ?? FourEngineGame.Current.GraphicsDevice.Viewport.Width;
+        public int Width => Target?.Width ?? FourEngineGame.Current.GraphicsDevice.Viewport.Width;
 
-        public int Height => ((Texture2D)Target)?.Height ?? FourEngineGame.Current.GraphicsDevice.Viewport.Height;
+        public int Height => Target?.Height ?? FourEngineGame.Current.GraphicsDevice.Viewport.Height;
 
         public RenderTarget2D Target { get; }
 

@@ -178,14 +178,14 @@ namespace MonoGame.FourEngine
 
             if (args.Pointer.HasPrimaryClicked)
             {
-                var args_ = new ClickedEventArgs(this, args.Pointer);
-                this.OnPrimaryClick(args_);
+                var clickArgs = new ClickedEventArgs(this, args.Pointer);
+                this.OnPrimaryClick(clickArgs);
             }
 
             if (args.Pointer.HasSecondaryClicked)
             {
-                var args_ = new ClickedEventArgs(this, args.Pointer);
-                this.OnSecondaryClick(args_);
+                var clickArgs = new ClickedEventArgs(this, args.Pointer);
+                this.OnSecondaryClick(clickArgs);
             }
         }
 
@@ -249,7 +249,7 @@ namespace MonoGame.FourEngine
             this.DrawingSurface.Component.ManipulationEnabled = true;
         }
 
-        public virtual void OnPrimaryClick(ClickedEventArgs point)
+        public virtual void OnPrimaryClick(ClickedEventArgs args)
         {
         }
 

@@ -23,9 +23,9 @@ namespace MonoGame.FourEngine
     {
         private static Dictionary<string, TypeInfo> _reg;
 
-        public static global::System.Collections.Generic.IReadOnlyCollection<global::System.Reflection.Assembly> Assemblies { get; private set; }
+        public static IReadOnlyCollection<Assembly> Assemblies { get; private set; }
 
-        public static global::System.Collections.Generic.IReadOnlyDictionary<string, global::System.Reflection.TypeInfo> Types { get; private set; }
+        public static IReadOnlyDictionary<string, TypeInfo> Types { get; private set; }
 
         /// <summary>
         /// Each property caches its first instance in LazyResolver, so it acts as a single shared

@@ -12,7 +12,7 @@ namespace MonoGame.FourEngine.Attributes
     }
 
     /// <summary>
-    /// Marker attribute with no members; the shown code never reads it.
+    /// Marker attribute with no members; a drawing surface prefers the scene type marked with it.
     /// </summary>
     public class DefaultAttribute : Attribute
     {

@@ -64,7 +64,7 @@ namespace MonoGame.FourEngine.Components
       if ( !_animationEnumerator.MoveNext( ) )
       {
         StopAnimation( );
-        ( AnimationCompleted )?.Invoke( this, null );
+        AnimationCompleted?.Invoke( this, null );
       }
     }
 

@@ -77,8 +77,8 @@ namespace MonoGame.FourEngine.Components
 
     public MusicComponent( MusicDefinition def )
     {
-      // The definition is registered under the "Music" type before it is fetched by file name.
-      ServiceLocator.ResourceManager.Add( "Music", def );
+      // The definition is registered under the Music type before it is fetched by file name.
+      ServiceLocator.ResourceManager.Add( ResourceTypes.Music, def );
 
       // With no file name Music stays null, and Play would then throw.
       if ( !string.IsNullOrEmpty( def?.FileName ) )
@@ -161,10 +161,10 @@ namespace MonoGame.FourEngine.Components
     private static void OnMuteChanged( )
     {
       // Only music components in the current game's scenes get the new mute state applied.
-      var sfxComponents = FourEngineGame.Current.GetScenes( ).SelectMany( x => x.Entities ).SelectMany( x => x.Components ).Where( x => x is MusicComponent ).Cast<MusicComponent>( ).ToList( );
+      var musicComponents = FourEngineGame.Current.GetScenes( ).SelectMany( x => x.Entities ).SelectMany( x => x.Components ).Where( x => x is MusicComponent ).Cast<MusicComponent>( ).ToList( );
 
-      foreach ( var sfxComponent in sfxComponents )
-        sfxComponent.OnVolumeChanged( sfxComponent.Volume );
+      foreach ( var musicComponent in musicComponents )
+        musicComponent.OnVolumeChanged( musicComponent.Volume );
     }
   }
 }

@@ -89,8 +89,8 @@ namespace MonoGame.FourEngine.Components
 
     public SfxComponent( SfxDefinition def )
     {
-      // The definition is registered under the "Sfx" type before it is fetched by file name.
-      ServiceLocator.ResourceManager.Add( "Sfx", def );
+      // The definition is registered under the Sfx type before it is fetched by file name.
+      ServiceLocator.ResourceManager.Add( ResourceTypes.Sfx, def );
 
       // With no file name Sfx stays null, and Play would then throw.
       if ( !string.IsNullOrEmpty( def?.FileName ) )

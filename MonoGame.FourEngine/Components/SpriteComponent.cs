@@ -37,8 +37,8 @@ namespace MonoGame.FourEngine.Components
       if ( def == null )
         return;
 
-      // The definition is registered under the "Sprite" type before it is fetched by file name.
-      ServiceLocator.ResourceManager.Add( "Sprite", def );
+      // The definition is registered under the Sprite type before it is fetched by file name.
+      ServiceLocator.ResourceManager.Add( ResourceTypes.Sprite, def );
 
       if ( !string.IsNullOrEmpty( def?.FileName ) )
         Sprite = ServiceLocator.ResourceManager.Get<Sprite>( def.FileName );

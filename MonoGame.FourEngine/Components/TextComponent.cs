@@ -26,7 +26,7 @@ namespace MonoGame.FourEngine.Components
 
     public TextComponent( FontDefinition def )
     {
-      ServiceLocator.ResourceManager.Add( "Font", def );
+      ServiceLocator.ResourceManager.Add( ResourceTypes.Font, def );
 
       if ( !string.IsNullOrEmpty( def?.FileName ) )
         Font = ServiceLocator.ResourceManager.Get<Font>( def.FileName );
@@ -55,7 +55,7 @@ namespace MonoGame.FourEngine.Components
       if ( Font == null || string.IsNullOrWhiteSpace( Text ) )
         return;
 
-      var textdDrawEventArgs = new TextDrawEventArgs( this )
+      var textDrawEventArgs = new TextDrawEventArgs( this )
       {
         Position = Position,
         Text = Text,
@@ -64,9 +64,9 @@ namespace MonoGame.FourEngine.Components
 
       // Handlers can change the text, position or colour for this draw only; the component's own
       // values stay as they are.
-      BeforeDraw?.Invoke( textdDrawEventArgs );
+      BeforeDraw?.Invoke( textDrawEventArgs );
 
-      Font.DrawText( args.Batch, textdDrawEventArgs.Text, textdDrawEventArgs.Position, textdDrawEventArgs.Color );
+      Font.DrawText( args.Batch, textDrawEventArgs.Text, textDrawEventArgs.Position, textDrawEventArgs.Color );
     }
   }
 }

@@ -58,10 +58,10 @@ namespace MonoGame.FourEngine.Extensions {
         private static Point RotatePoint(Point point, Point center, double angle) {
             double cos = Math.Cos(angle);
             double sin = Math.Sin(angle);
-            var re = point - center;
+            var relative = point - center;
             return new Point {
-                X = (int) (cos * re.X - sin * re.Y + center.X),
-                Y = (int) (sin * re.X + cos * re.Y + center.Y)
+                X = (int) (cos * relative.X - sin * relative.Y + center.X),
+                Y = (int) (sin * relative.X + cos * relative.Y + center.Y)
             };
         }
     }

@@ -1,7 +1,7 @@
 namespace MonoGame.FourEngine.Resources
 {
     /// <summary>
-    /// Type keys for resource registration; the components pass the same strings as literals.
+    /// Type keys for resource registration, as the components pass them to the resource manager.
     /// </summary>
     public static class ResourceTypes
     {

@@ -163,15 +163,15 @@ namespace MonoGame.FourEngine.Resources {
             public void Draw(SpriteBatch batch, Point position, Color color) {
                 // The draw arguments are built in one place so drawing and pointer hit-tests use
                 // the same rectangles.
-                var re = this.CreateDrawArgs(position, color);
+                var drawArgs = this.CreateDrawArgs(position, color);
                 batch.Draw(
                     this.Texture,
-                    re.DestinationRectangle,
-                    re.SourceRectangle,
-                    re.Color,
-                    re.Rotation,
-                    re.Origin,
-                    re.SpriteEffects,
+                    drawArgs.DestinationRectangle,
+                    drawArgs.SourceRectangle,
+                    drawArgs.Color,
+                    drawArgs.Rotation,
+                    drawArgs.Origin,
+                    drawArgs.SpriteEffects,
                     0f
                 );
             }

@@ -1,4 +1,5 @@
 namespace MonoGame.FourEngine.Services {
+    using System;
     using System.Collections.Generic;
     using System.Linq;
     using Extensions;
@@ -9,13 +10,13 @@ namespace MonoGame.FourEngine.Services {
     /// WasPressed again every RepeatTime, giving auto-repeat.
     /// </summary>
     public class BasicKeyboardControl : IKeyboardControl {
-        protected static readonly System.TimeSpan RepeatTime = System.TimeSpan.FromMilliseconds(500);
-        private IDictionary<Keys, System.TimeSpan> _repeat;
+        protected static readonly TimeSpan RepeatTime = TimeSpan.FromMilliseconds(500);
+        private IDictionary<Keys, TimeSpan> _repeat;
 
         public IReadOnlyDictionary<Keys, KeyState> State { get; }
 
         public BasicKeyboardControl() {
-            this.State = System.Enum
+            this.State = Enum
                 .GetValues(typeof(Keys))
                 .Cast<Keys>()
                 .ToDictionary(
@@ -27,11 +28,11 @@ namespace MonoGame.FourEngine.Services {
                 .Keys
                 .ToDictionary(
                     x => x,
-                    x => System.TimeSpan.Zero
+                    x => TimeSpan.Zero
                 );
         }
 
-        public void Update(System.TimeSpan deltaTime) {
+        public void Update(TimeSpan deltaTime) {
             // A one-frame WasPressed from the previous update is cleared first, so a release edge
             // lasts exactly one update.
             foreach (var state in this.State.Values.Where(x => x.WasPressed)) {
@@ -61,7 +62,7 @@ namespace MonoGame.FourEngine.Services {
                     continue;
                 }
 
-                this._repeat[key] = System.TimeSpan.Zero;
+                this._repeat[key] = TimeSpan.Zero;
                 // Clearing WasPressed while held makes the key read as freshly pressed again,
                 // which is the repeat.
                 this.State[key].WasPressed = false;
@@ -71,7 +72,7 @@ namespace MonoGame.FourEngine.Services {
             // full RepeatTime.
             var released = this.State.Where(x => !x.Value.IsPressed && x.Value.WasPressed);
             foreach (var key in released) {
-                this._repeat[key.Key] = System.TimeSpan.Zero;
+                this._repeat[key.Key] = TimeSpan.Zero;
             }
         }
 
