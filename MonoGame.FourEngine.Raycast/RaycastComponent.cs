@@ -92,9 +92,9 @@ namespace MonoGame.FourEngine.Raycast
                 throw new ArgumentException("[WallTextures] should have a square size");
             TextureSize = texturePack.Walls.Size.X;
             WallTextures = texturePack.Walls;
-            FloorTexture = (Texture2D) texturePack.Floor;
-            FloorShadow = (Texture2D) texturePack.FloorShadow;
-            SkyBox = (Texture2D) texturePack.SkyBox;
+            FloorTexture = texturePack.Floor;
+            FloorShadow = texturePack.FloorShadow;
+            SkyBox = texturePack.SkyBox;
             InitializeArrays();
         }
 
@@ -111,10 +111,9 @@ namespace MonoGame.FourEngine.Raycast
             _floorDistance = new float[Height - _floorHeight];
             for (int y = 0; y < Height - _floorHeight; y++)
             {
-                // Reduces to Height/(2y); at y = 0 this is a division by zero and gives infinity,
-                // but rows that close to the horizon are never sampled because floor casting
-                // starts 64 rows below it.
-                _floorDistance[y] = Height/(2.0f*y - Height + Height);
+                // At y = 0 this is a division by zero and gives infinity, but rows that close to
+                // the horizon are never sampled because floor casting starts 64 rows below it.
+                _floorDistance[y] = Height/(2.0f*y);
             }
             _camX = new float[Width];
             for (int x = 0; x < Width; x++)
@@ -182,16 +181,15 @@ namespace MonoGame.FourEngine.Raycast
 
         public void Raycast()
         {
-            var shouldRCast = true;
             // Layer casting is skipped when direction, plane and position are all unchanged;
             // objects are still recast because they can move on their own.
-            shouldRCast = !((this.Camera.Direction == _prevCameraDirection) && (Camera.Plane == _prevCameraPlane) &&
+            var shouldRecast = !((this.Camera.Direction == _prevCameraDirection) && (Camera.Plane == _prevCameraPlane) &&
                             (Camera.Position == _prevCameraPosition));
             // The last slot holds the object task; layer slots stay null when no layer cast is
             // started.
             var tasks = new Task[_levels.Length + 1];
             // Vertical Levels
-            if (shouldRCast)
+            if (shouldRecast)
             {
                 for (int z = _levels.Length - 1; z >= 0; z--)
                 {
@@ -224,7 +222,7 @@ namespace MonoGame.FourEngine.Raycast
             });
 
             objectCastTask.Start();
-            if (shouldRCast)
+            if (shouldRecast)
             {
                 Task.WaitAll(tasks);
             }
@@ -267,7 +265,7 @@ namespace MonoGame.FourEngine.Raycast
                 // 3h would reach at least 255, so full white is used.
                 if (h < 85)
                 {
-                    var tone = (h)*3;
+                    var tone = h*3;
                     _objectColor[index] = new Color(tone, tone, tone);
                 }
                 else
@@ -285,9 +283,9 @@ namespace MonoGame.FourEngine.Raycast
             {
                 // Ray direction for this column is the view direction plus the plane vector scaled
                 // by the column's camera-space x.
-                float vCamPlaneCamXMapX = _camX[x]; // x-coordinate in camera space
-                float rayDirX = Camera.Direction.X + Camera.Plane.X * vCamPlaneCamXMapX;
-                float rayDirY = Camera.Direction.Y + Camera.Plane.Y * vCamPlaneCamXMapX;
+                float cameraX = _camX[x]; // x-coordinate in camera space
+                float rayDirX = Camera.Direction.X + Camera.Plane.X * cameraX;
+                float rayDirY = Camera.Direction.Y + Camera.Plane.Y * cameraX;
 
                 //which box of the map we're in  
                 float playerX = Camera.Position.X;
@@ -301,7 +299,7 @@ namespace MonoGame.FourEngine.Raycast
                 //what direction to step in x or y-direction (either +1 or -1)
                 int stepX, stepY;
                 var status = Hit.None;
-                int type = -1;
+                int side = -1;
                 //calculate step and initial sideDist
                 //length of ray from current position to next x or y-side
                 float sideDistX;
@@ -335,13 +333,13 @@ namespace MonoGame.FourEngine.Raycast
                     {
                         sideDistX += deltaDistX;
                         mapX += stepX;
-                        type = 0;
+                        side = 0;
                     }
                     else
                     {
                         sideDistY += deltaDistY;
                         mapY += stepY;
-                        type = 1;
+                        side = 1;
                     }
                     //Check if ray has hit a wall
                     if (mapX < grid.GetUpperBound(0) && mapY < grid.GetUpperBound(1) && mapX > 0 && mapY > 0)
@@ -361,7 +359,7 @@ namespace MonoGame.FourEngine.Raycast
                     }
                 }
 
-                if (type == 0)
+                if (side == 0)
                 {
                     // Perpendicular distance to the wall side that was crossed; the (1 - step)/2
                     // term adds one cell when stepping in the negative direction.
@@ -388,18 +386,18 @@ namespace MonoGame.FourEngine.Raycast
 
                 float wallX;
                 //calculate value of wallX
-                if (type == 0) wallX = playerY + totalDist * rayDirY;
+                if (side == 0) wallX = playerY + totalDist * rayDirY;
                 else wallX = playerX + totalDist * rayDirX;
                 // Keeps only the fractional part: the hit position across the wall face, in [0,
                 // 1).
-                wallX -= (float)Math.Floor((wallX));
+                wallX -= (float)Math.Floor(wallX);
 
                 //x coordinate on the texture
                 int texX = (int)(wallX * TextureSize);
                 // Mirrors the texture column on these sides so textures are not flipped when
                 // viewed from opposite faces.
-                if (type == 0 && rayDirX > 0) texX = TextureSize - texX - 1;
-                if (type == 1 && rayDirY < 0) texX = TextureSize - texX - 1;
+                if (side == 0 && rayDirX > 0) texX = TextureSize - texX - 1;
+                if (side == 1 && rayDirY < 0) texX = TextureSize - texX - 1;
 
                 sourceRect[x] = _slices[texX];
                 // Wall textures sit side by side in one sheet; wall type n starts n texture widths
@@ -424,20 +422,19 @@ namespace MonoGame.FourEngine.Raycast
                 {
                     // Floor
                     var rowStart = _levels[0].DestinationRect[x].Bottom;
-                    var floorHi = _floorHeight;
                     float floorX, floorY;
                     // draw the floor from drawEnd to the bottom of the screen
-                    if (type == 0 && rayDirX > 0)
+                    if (side == 0 && rayDirX > 0)
                     {
                         floorX = mapX;
                         floorY = mapY + wallX;
                     }
-                    else if (type == 0 && rayDirX < 0)
+                    else if (side == 0 && rayDirX < 0)
                     {
                         floorX = mapX + 1.0f;
                         floorY = mapY + wallX;
                     }
-                    else if (type == 1 && rayDirY > 0)
+                    else if (side == 1 && rayDirY > 0)
                     {
                         floorX = mapX + wallX;
                         floorY = mapY;
@@ -452,8 +449,8 @@ namespace MonoGame.FourEngine.Raycast
                     // where the wall does not cover it.
                     for (int y = rowStart; y < Height; y++)
                     {
-                        int texture = 1;
-                        int tile= 1;
+                        int floorTexX = 1;
+                        int floorTexY = 1;
 
                         // Rows within 64 pixels below the horizon keep the fixed texel (1, 1)
                         // instead of a projected one.
@@ -461,16 +458,14 @@ namespace MonoGame.FourEngine.Raycast
                         if (y > vanishing)
                         {
                             var currentDist = _floorDistance[y - _floorHeight]/distWall;
-                            var weight = currentDist;
                             // Interpolates between camera position and the floor point at the wall
                             // by the ratio of row distance to wall distance.
-                            float currentFloorX = weight*floorX + (1.0f - weight)*Camera.Position.X;
-                            float currentFloorY = weight*floorY + (1.0f - weight)*Camera.Position.Y;
-                            tile = (int) (currentFloorX * TextureSize) % TextureSize;
-                            texture = (int) (currentFloorY * TextureSize) % TextureSize;
+                            float currentFloorX = currentDist*floorX + (1.0f - currentDist)*Camera.Position.X;
+                            float currentFloorY = currentDist*floorY + (1.0f - currentDist)*Camera.Position.Y;
+                            floorTexX = (int) (currentFloorX * TextureSize) % TextureSize;
+                            floorTexY = (int) (currentFloorY * TextureSize) % TextureSize;
                         }
-                        Point tex = new Point(tile,texture);
-                        _floorMapping[x, y - floorHi] = tex;
+                        _floorMapping[x, y - _floorHeight] = new Point(floorTexX, floorTexY);
                     }
                 }
             }
@@ -509,7 +504,7 @@ namespace MonoGame.FourEngine.Raycast
             Batch.Draw(_floorCanvas, new Vector2(0,_floorHeight), Color.White);
             Batch.Draw(FloorShadow, new Vector2(0, _floorHeight), Color.White);
 
-            var debugObject = Rectangle.Empty;
+            var previousColumn = Rectangle.Empty;
             foreach (int i in orderedRects)
             {
                 var destinationRect = _levels[0].DestinationRect[i];
@@ -521,11 +516,11 @@ namespace MonoGame.FourEngine.Raycast
                     var drawingObject = _objectStack.Peek();
                     // An object is drawn once the walls processed so far are at least as tall as
                     // it, so closer walls painted later cover it.
-                    if(debugObject.Height >= _objectOnScreen[drawingObject].Height || destinationRect.Height < _objectOnScreen[drawingObject].Height)
+                    if(previousColumn.Height >= _objectOnScreen[drawingObject].Height || destinationRect.Height < _objectOnScreen[drawingObject].Height)
                         break;
                     DrawObject(drawingObject);
                 }
-                debugObject = destinationRect;          
+                previousColumn = destinationRect;          
             }
 
             // Objects taller than every wall column are drawn last, on top.
@@ -558,14 +553,13 @@ namespace MonoGame.FourEngine.Raycast
             for (int x = 0; x < Width; x++)
             {
                 var rowStart = _levels[0].DestinationRect[x].Bottom;
-                var floorHi = _floorHeight;
                 for (int y = rowStart; y < Height; y++)
                 {
-                    var tex = _floorMapping[x, y - floorHi];
+                    var tex = _floorMapping[x, y - _floorHeight];
                     var loc = tex.X + tex.Y*TextureSize;
                     // Out-of-range texel indices are painted red instead of throwing.
-                    Color color = ((this._floorData.Length-1) < (loc)) ? Color.Red : this._floorData[tex.X + tex.Y*TextureSize];
-                    dataPoints[x + (y - floorHi)*Width] = color;
+                    Color color = ((this._floorData.Length-1) < loc) ? Color.Red : this._floorData[loc];
+                    dataPoints[x + (y - _floorHeight)*Width] = color;
                 }
             }
             _floorCanvas.SetData(dataPoints);
