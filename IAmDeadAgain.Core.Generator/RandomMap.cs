@@ -24,7 +24,7 @@ namespace IAmDeadAgain.Core.Generator
         {
             // Adds one tile for the border that MakeBorders adds and half a tile to reach the tile
             // centre, so tile (3, 5) becomes (4.5, 6.5).
-            var objectOffset = new Vector2(1.5f); // used to conver tile positions to absolute positions
+            var objectOffset = new Vector2(1.5f); // used to convert tile positions to absolute positions
             var random = new Random(DateTime.UtcNow.Millisecond);
             var field = new int[width, height];
 
@@ -116,8 +116,8 @@ namespace IAmDeadAgain.Core.Generator
 
             void GenerateExitField()
             {
-                var col = width / 4;
-                var column = random.Next(col, width - col);
+                var quarter = width / 4;
+                var column = random.Next(quarter, width - quarter);
                 // This is set before the corridor wanders, so it keeps the starting column.
                 exitX = column + 1;
                 PointsOfInterest.Add(new Vector2(column, 0) + objectOffset);
@@ -130,7 +130,7 @@ namespace IAmDeadAgain.Core.Generator
 
                     if (direction != 0 && i != height - 1)
                     {
-                        var length = random.Next(1, col);
+                        var length = random.Next(1, quarter);
 
                         AddEnemy(column, i);
 

@@ -102,16 +102,16 @@ namespace MonoGame.FourEngine.Tiled
         private void FillExtraProperties(Entity entity, TiledObject item)
         {
             var entityType = entity.GetType();
-            foreach (var iprops in item.IntProperties)
+            foreach (var property in item.IntProperties)
             {
-                var prop = entityType.GetRuntimeProperty(iprops.Key);
-                prop?.SetValue(entity, iprops.Value);
+                var prop = entityType.GetRuntimeProperty(property.Key);
+                prop?.SetValue(entity, property.Value);
             }
 
-            foreach (var iprops in item.StringProperties)
+            foreach (var property in item.StringProperties)
             {
-                var prop = entityType.GetRuntimeProperty(iprops.Key);
-                prop?.SetValue(entity, iprops.Value);
+                var prop = entityType.GetRuntimeProperty(property.Key);
+                prop?.SetValue(entity, property.Value);
             }
         }
     }

@@ -18,7 +18,7 @@ namespace SimpleWebServer {
             int c = 0;
             byte[] data = new byte[4096];
 
-            while ((c = from.Read(data, 0, 4096)) > 0) {
+            while ((c = from.Read(data, 0, data.Length)) > 0) {
                 to.Write(data, 0, c);
             }
         }
@@ -67,17 +67,16 @@ namespace SimpleWebServer {
             }
         }
 
-        private static string GetResponseTypeFromFileName(bool isText) {
+        private static string GetContentType(bool isText) {
             return isText ? "text/html" : "application/octet-stream";
         }
 
         private static bool IsText(string fileName) {
             // The extension match is case-sensitive, so ".HTML" is sent as binary.
             switch (Path.GetExtension(fileName)) {
-                case (".html"):
-                case (".js"): {
-                        return (true);
-                    }
+                case ".html":
+                case ".js":
+                    return true;
             }
 
             return false;
@@ -116,7 +115,7 @@ namespace SimpleWebServer {
                     var filePath = folderName + (fileName == "/" ? "/index.html" : fileName);
 
                     var isText = IsText(filePath);
-                    response.ContentType = GetResponseTypeFromFileName(isText);
+                    response.ContentType = GetContentType(isText);
                     response.KeepAlive = true;
 
                     bool fileFound = false;
